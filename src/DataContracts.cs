@@ -112,6 +112,11 @@ namespace ypbrowser
     }
 
     [DataContract]
+    public class ModelNameDataCollection
+    {
+    }
+
+    [DataContract]
     public class ModelDataCollection
     {
         [DataMember]

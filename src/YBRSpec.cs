@@ -43,4 +43,12 @@ namespace ypbrowser
         public List<FigDataCollection>[] G35BFig;
         public List<FigDataCollection>[] YBR125EUFig;
     }
+
+    /// <summary>
+    /// One variant of YBRType; typeName is spelled as the Year, Model and Fig fields begin.
+    /// </summary>
+    public class ModelCollection
+    {
+        public string typeName;
+    }
 }

@@ -131,10 +131,10 @@ namespace ypbrowser
             mp.Controls.Add(mp.modelName);
 
             // Model Texts Add
-            TextAdd(mp, mp.labelModelCode, "型式", mp.modelCode, model.modelTypeCode, 50, 122, 105);
-            TextAdd(mp, mp.labelModelColour, "カラー", mp.modelColour, model.colorName, 50, 146, 70);
+            TextAdd(mp, mp.labelModelCode, "型式", mp.modelCode, model.modelTypeCode, 60, 122, 95);
+            TextAdd(mp, mp.labelModelColour, "カラー", mp.modelColour, model.colorName, 60, 146, 60);
             TextAdd(mp, null, null, mp.modelColourType, model.colorType, 122, 146, 33);
-            TextAdd(mp, mp.labelModelProductNo, "製品番号", mp.modelProductNo, model.productNo, 50, 170, 105);
+            TextAdd(mp, mp.labelModelProductNo, "製品番号", mp.modelProductNo, model.productNo, 60, 170, 95);
 
             // Model ViewButton Add
             mp.viewButtons.SetBounds(5, 196, 150, 26);

@@ -348,6 +348,11 @@ namespace ypbrowser
                     fig1.Controls.Remove(fig1.figPicture);
                 }
                 panel1.Controls.Remove(fig1);
+                fig1.figName.Font.Dispose();
+                fig1.figName.Dispose();
+                fig1.figPicture.Dispose();
+                fig1.viewButtons.Dispose();
+                fig1.Dispose();
             }
             figList.Clear();
             // Toggling AutoScroll around the refresh resets the scroll position before the new
@@ -809,6 +814,7 @@ namespace ypbrowser
 
         private void copyToClipboard_Click(object sender, EventArgs e)
         {
+            if (detailIllust.Image == null) return;
             // A copy of the image is placed on the clipboard.
             Bitmap outputImage = new Bitmap(detailIllust.Image);
 
@@ -824,6 +830,7 @@ namespace ypbrowser
 
         private void saveFileDialog1_FileOk(object sender, System.ComponentModel.CancelEventArgs e)
         {
+            if (detailIllust.Image == null) return;
             String ext = Path.GetExtension(saveFileDialog1.FileName);
             // The format follows the typed extension; an unknown extension saves nothing and gives
             // no message.
@@ -846,6 +853,7 @@ namespace ypbrowser
 
         private void detailIllust_Click(object sender, EventArgs e)
         {
+            if (detailIllust.Image == null) return;
             // The enlarged view gets its own Bitmap copy, so it stays independent of the detail
             // picture box.
             Bitmap outputImage = new Bitmap(detailIllust.Image);

@@ -68,33 +68,55 @@ namespace ypbrowser.Tests
             Assert.Empty(Grid());
         }
 
+        // A figure window just opened, before its first thumbnail arrives and selects figure 0.
+        static Form3 Unselected()
+        {
+            Form2 models = Ui.Models(Ui.Start(), "YBR125", "2005");
+            Ui.Field<Panel>(models, "panel1").Controls.OfType<ModelPanel>().First().viewButtons.PerformClick();
+            return Ui.Field<Form3>(models, "viewForm");
+        }
+
+        static void Save(Form3 form, string file)
+        {
+            SaveFileDialog dialog = Ui.Field<SaveFileDialog>(form, "saveFileDialog1");
+            dialog.FileName = file;
+            typeof(FileDialog).GetMethod("OnFileOk", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(dialog, new object[] { new CancelEventArgs() });
+        }
+
         [Fact]
         public void MenuCopiesTheIllustrationAndSavesItByExtension()
         {
-            ContextMenuStrip menu = Ui.Field<PictureBox>(f3, "detailIllust").ContextMenuStrip;
+            Form3 empty = Unselected();
             Clipboard.SetText("-");
+            Ui.Field<PictureBox>(empty, "detailIllust").ContextMenuStrip.Items["copyToClipboard"].PerformClick();
+            Assert.False(Clipboard.ContainsImage());
+            ContextMenuStrip menu = Ui.Field<PictureBox>(f3, "detailIllust").ContextMenuStrip;
             menu.Items["copyToClipboard"].PerformClick();
             Assert.True(Clipboard.ContainsImage());
 
-            SaveFileDialog dialog = Ui.Field<SaveFileDialog>(f3, "saveFileDialog1");
             string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
             foreach (string ext in new[] { ".gif", ".jpg", ".png", ".bmp" })
             {
-                dialog.FileName = Path.Combine(dir, "illust" + ext);
-                typeof(FileDialog).GetMethod("OnFileOk", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .Invoke(dialog, new object[] { new CancelEventArgs() });
+                Save(f3, Path.Combine(dir, "illust" + ext));
             }
+            Save(empty, Path.Combine(dir, "empty.png"));
             Assert.Equal(new byte[] { 0x47, 0x49, 0x46 }, File.ReadAllBytes(Path.Combine(dir, "illust.gif")).Take(3));
             Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF }, File.ReadAllBytes(Path.Combine(dir, "illust.jpg")).Take(3));
             Assert.Equal(new byte[] { 0x89, 0x50, 0x4E }, File.ReadAllBytes(Path.Combine(dir, "illust.png")).Take(3));
             Assert.False(File.Exists(Path.Combine(dir, "illust.bmp")));
+            Assert.False(File.Exists(Path.Combine(dir, "empty.png")));
             Directory.Delete(dir, true);
         }
 
         [Fact]
         public void ClickOnTheIllustrationOpensItEnlarged()
         {
+            int enlarged = Application.OpenForms.OfType<Form4>().Count();
+            Ui.Click(Ui.Field<PictureBox>(Unselected(), "detailIllust"));
+            Assert.Equal(enlarged, Application.OpenForms.OfType<Form4>().Count());
+
             Ui.Click(Ui.Field<PictureBox>(f3, "detailIllust"));
             Form4 f4 = Application.OpenForms.OfType<Form4>().Last();
             Assert.Equal("5VL1-010-01", f4.Text);

@@ -425,15 +425,15 @@ namespace ypbrowser
             figp.figName.Text = figp.figData.figNo + " " + figp.figData.figName;
             // Starting size 10; for example, a long name that needs 9 points ends with one shrink
             // step.
-            Int16 i = 10;
-            figp.figName.Font = new Font(figp.figName.Font.FontFamily, i);
+            Int16 fontSize = 10;
+            figp.figName.Font = new Font(figp.figName.Font.FontFamily, fontSize);
             // The font shrinks by one point at a time until the label text fits its fixed width of
             // 150; each replaced Font is disposed after the label takes the new one.
             while ( figp.figName.Width < figp.figName.PreferredWidth )
             {
-                i--;
+                fontSize--;
                 Font f = figp.figName.Font;
-                figp.figName.Font = new Font(figp.figName.Font.FontFamily, i);
+                figp.figName.Font = new Font(figp.figName.Font.FontFamily, fontSize);
                 f.Dispose();
             }
             figp.Controls.Add(figp.figName);

@@ -569,14 +569,14 @@ namespace ypbrowser
             if (!(figList[pos].figData.catalogNo == null | figList[pos].figData.catalogNo == ""))
             {
                 string url = aSet.url.Replace("product_list", "catalog_text");
-                string tmpGmsgn;
+                string greyModelSign;
                 if (userContext.greyModelSign)
                 {
-                    tmpGmsgn = "true";
+                    greyModelSign = "true";
                 }
                 else
                 {
-                    tmpGmsgn = "false";
+                    greyModelSign = "false";
                 }
                 // The request body is built by string concatenation, so values are inserted
                 // without JSON escaping.
@@ -599,7 +599,7 @@ namespace ypbrowser
                 postStr += ",\"modelYear\":\"" + modelData.modelYear + "\"";
                 postStr += ",\"productId\":\"10\"";
                 postStr += ",\"productNo\":\"" + modelData.productNo + "\"";
-                postStr += ",\"greyModelSign\":" + tmpGmsgn;
+                postStr += ",\"greyModelSign\":" + greyModelSign;
                 postStr += ",\"vinNoSearch\":false";
                 postStr += "}";
                 byte[] postVal = Encoding.UTF8.GetBytes(postStr);

@@ -641,13 +641,13 @@ namespace ypbrowser
                 postStr += ",\"currencyCode\":\"JPY\"";
                 postStr += ",\"domOvsId\":\"1\"";
                 postStr += ",\"partCostDataCollection\":[";
-                bool imp1 = true;
+                bool firstPart = true;
                 foreach (PartsDataCollection parts in partsList)
                 {
-                    if (imp1)
+                    if (firstPart)
                     {
                         postStr += "{\"partNo\":\"";
-                        imp1 = false;
+                        firstPart = false;
                     }
                     else
                     {
